@@ -3,6 +3,11 @@ using UnityEngine;
 [System.Serializable]
 public partial class HomingMissile: MonoBehaviour {
 	
+	public Transform _target;
+	public float _velocity;
+	public float _torque;
+	private Rigidbody _rigidbody;
+	
 	public HomingMissile():base(){
 		_velocity = 10;
 		_torque = 5;
