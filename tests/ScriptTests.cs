@@ -92,9 +92,9 @@ public class ScriptTests
 		float turn = anim.GetFloat("AngularSpeed");
 		Assert.InRange(turn, 1.2f, 0.7854f / 0.6f);
 		nav.setGoal(New("Ahead", 20, 0, 1000).transform);
-		Run(1);
+		Run(4);
 		Assert.True(g.transform.forward == (nav.goal.position - g.transform.position).normalized);
-		Assert.InRange(anim.GetFloat("AngularSpeed"), 0f, turn / 2);
+		Assert.InRange(anim.GetFloat("AngularSpeed"), 0f, 0.01f);
 	}
 
 	[Fact]
