@@ -38,8 +38,8 @@ public static class Program
 			string t = Time.time.ToString("0.00") + " s ";
 			GameObject hud = GameObject.Find("HUD");
 			string text = hud == null ? null : hud.transform.Find("Canvas/TextScreenBas").GetComponent<Text>().text;
-			// A new prompt gets a press of Space in the next frame.
-			press = text != null && text != prompt && text != "";
+			// A new prompt gets a press of Space in the next frame; so does every 2nd second of shoot1, a jump.
+			press = text != null && text != prompt && text != "" || level == "shoot1" && frame % 100 == 0;
 			if (text != null && text != prompt) {
 				Console.WriteLine(t + "HUD: " + text);
 				prompt = text;
@@ -56,8 +56,6 @@ public static class Program
 				Console.WriteLine(t + "ReservoirGazCounter: " + counter.GetComponent<TextMesh>().text);
 			}
 			if (level == "shoot1" && frame % 50 == 0) {
-				// Once a second: where things are; every 2 s, a jump.
-				press = frame % 100 == 0;
 				GameObject missile = GameObject.Find("HomingMissile");
 				Console.WriteLine(t + "LapinJedi " + GameObject.Find("LapinJedi").transform.position
 					+ ", energy " + GameObject.Find("GameLogic").GetComponent<EnergyBar>().current
