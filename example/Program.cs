@@ -38,12 +38,13 @@ public static class Program
 			string t = Time.time.ToString("0.00") + " s ";
 			GameObject hud = GameObject.Find("HUD");
 			string text = hud == null ? null : hud.transform.Find("Canvas/TextScreenBas").GetComponent<Text>().text;
-			// A new prompt gets a press of Space in the next frame; so does every 2nd second of shoot1, a jump.
-			press = text != null && text != prompt && text != "" || level == "shoot1" && frame % 100 == 0;
-			if (text != null && text != prompt) {
+			bool changed = text != null && text != prompt;
+			if (changed) {
 				Console.WriteLine(t + "HUD: " + text);
 				prompt = text;
 			}
+			// A new prompt gets a press of Space in the next frame; so does every 2nd second of shoot1, a jump.
+			press = changed && text != "" || level == "shoot1" && frame % 100 == 0;
 			GameObject lapins = GameObject.FindGameObjectWithTag("Lapins");
 			foreach (LapinAI lapin in lapins == null ? new LapinAI[0] : lapins.GetComponentsInChildren<LapinAI>()) {
 				if (powers.GetValueOrDefault(lapin, lapin.powerNormal) != lapin.power) {
