@@ -105,14 +105,14 @@ public class SceneTests
 		Load("MainScene1");
 		Press("Space");
 		LapinAI[] lapins = Lapins();
-		lapins[0].nextEventTime = float.MaxValue;
+		LapinAI filler = lapins[1];
+		filler.nextEventTime = float.MaxValue;
 		Run(1);
-		Assert.Equal("gaz=10 pow=10", lapins[0].GetComponentInChildren<TextMesh>().text);
-		Assert.Equal(1, Shape(lapins[0], 0));
+		Assert.Equal("gaz=10 pow=10", filler.GetComponentInChildren<TextMesh>().text);
+		Assert.Equal(1, Shape(filler, 0));
 
-		// Events of the last lapin, whose warning is the HUD's last word each frame, till both kinds were seen.
-		LapinAI lapin = lapins[1];
-		lapins[0].gaz = 990;
+		// Events of the first lapin, while the other one stays normal, till both kinds were seen.
+		LapinAI lapin = lapins[0];
 		bool[] seen = new bool[2];
 		for (int i = 0; i < 40 && !(seen[0] && seen[1]); i++) {
 			lapin.nextEventTime = Time.time;
@@ -130,13 +130,18 @@ public class SceneTests
 		Assert.True(seen[0] && seen[1]);
 		lapin.nextEventTime = Time.time;
 
+		// A tank that fills during an event shows only the ready text.
+		filler.gaz = 990;
+		filler.power = filler.powerMax;
+		filler.eventStartingTime = Time.time;
 		Run(1);
-		Assert.True(lapins[0].gaz == 1000 && lapins[0].state == 1 && Shown(lapins[0], "TextReady"));
-		Assert.False(Shown(lapins[0], "TextConstipation") || Shown(lapins[0], "TextFlatulences"));
+		Assert.True(filler.gaz == 1000 && filler.state == 1 && Shown(filler, "TextReady"));
+		Assert.False(Shown(filler, "TextConstipation") || Shown(filler, "TextFlatulences"));
 
 		Vector3 explodePt = lapin.explodePt.position;
 		Run(4.1f);
 		Assert.True(lapin == null && GameObject.Find("Explosion").transform.position == explodePt);
+		Assert.False(Hud("TextConstipation").enabled || Hud("TextFlatulence").enabled);
 	}
 
 	[Fact]
@@ -184,8 +189,21 @@ public class SceneTests
 		GameObject mob = GameObject.Find("Mob");
 		Assert.True(mob.transform.position == GameObject.Find("Spawn").transform.position);
 		Assert.Equal(GameObject.Find("Goal").transform, mob.GetComponent<MobNavSimple>().goal);
+		float last = Time.time, longest = 0;
 		Run(0.5f);
 		Assert.InRange(mob.transform.position.z, 6.5f, 7f);
+
+		// Each wait is drawn once: of ten, some pass 5 seconds.
+		for (int spawned = 0; spawned < 10; Engine.Step()) {
+			GameObject next = GameObject.Find("Mob");
+			if (next != null && next != mob) {
+				mob = next;
+				spawned++;
+				longest = System.Math.Max(longest, Time.time - last);
+				last = Time.time;
+			}
+		}
+		Assert.InRange(longest, 5f, 6.1f);
 	}
 
 	[Fact]

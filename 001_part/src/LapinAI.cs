@@ -121,6 +121,7 @@ public class LapinAI : MonoBehaviour
 			// Reservoir de Gaz full
 			if( this.gaz >= this.gazMax) {
 				this.state = 1;
+				this.power = this.powerNormal;
 				this.setLapinColorNormal();
 				this.UpdateHead();
 				this.UpdateEyes();
@@ -256,8 +257,12 @@ public class LapinAI : MonoBehaviour
 
 		GameObject hud = GameObject.FindGameObjectWithTag("HUD");
 		HUDControl hudctrl =  hud.GetComponent<HUDControl>();
-		hudctrl.setWarningConstipation(false);
-		hudctrl.setWarningFlatulence(false);
+		if( txtConsRend.enabled ) {
+			hudctrl.setWarningConstipation(false);
+		}
+		if( txtFlatRend.enabled ) {
+			hudctrl.setWarningFlatulence(false);
+		}
 
 		txtConsRend.enabled = false;
 		txtFlatRend.enabled = false;
@@ -335,6 +340,8 @@ public class LapinAI : MonoBehaviour
 	{
 		// State 3 matches no branch in Update, so the lapin stops changing before it is destroyed.
 		this.state = 3;
+		// Its event ends with it, which takes its warning off the HUD.
+		this.power = this.powerNormal;
 		
 		GameObject go = (GameObject)Instantiate(this.explosionPrefab, this.explodePt.position, Quaternion.identity);
 		Debug.Log ("lapin explode");

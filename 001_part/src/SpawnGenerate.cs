@@ -11,6 +11,7 @@ public class SpawnGenerate: MonoBehaviour {
 	
 	private float t_last;
 	private float t;
+	private float t_wait;
 	private Transform transf;
 	private Vector3 pos;
 	private NavMeshAgent nav;
@@ -18,6 +19,7 @@ public class SpawnGenerate: MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		this.t_last = Time.time;
+		this.t_wait = rate+Random.value*alea;
 	}
 	// Update is called once per frame
 	void Update () {
@@ -31,9 +33,10 @@ public class SpawnGenerate: MonoBehaviour {
 		}
 		t = Time.time;
 		// The interval is rate plus 0..alea, so 4 to 6 seconds with the defaults. The random part
-		// is redrawn every frame.
-		if (t - t_last > rate+Random.value*alea) {
+		// is drawn once for each mob.
+		if (t - t_last > t_wait) {
 			t_last = t;
+			t_wait = rate+Random.value*alea;
 			NewMob ();
 		}
 		
