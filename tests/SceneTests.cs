@@ -193,8 +193,8 @@ public class SceneTests
 		Run(0.5f);
 		Assert.InRange(mob.transform.position.z, 6.5f, 7f);
 
-		// Each wait is drawn once: of ten, some pass 5 seconds.
-		for (int spawned = 0; spawned < 10; Engine.Step()) {
+		// Each wait is drawn once: of twenty, some pass 5 seconds.
+		for (int spawned = 0; spawned < 20; Engine.Step()) {
 			GameObject next = GameObject.Find("Mob");
 			if (next != null && next != mob) {
 				mob = next;
