@@ -194,7 +194,8 @@ public class SceneTests
 		Assert.InRange(mob.transform.position.z, 6.5f, 7f);
 
 		// Each wait is drawn once: of twenty, some pass 5 seconds.
-		for (int spawned = 0; spawned < 20; Engine.Step()) {
+		int spawned = 0;
+		for (; spawned < 20 && Time.time - last < 7; Engine.Step()) {
 			GameObject next = GameObject.Find("Mob");
 			if (next != null && next != mob) {
 				mob = next;
@@ -203,7 +204,7 @@ public class SceneTests
 				last = Time.time;
 			}
 		}
-		Assert.InRange(longest, 5f, 6.1f);
+		Assert.True(spawned == 20 && longest >= 5 && longest <= 6.1f);
 	}
 
 	[Fact]
