@@ -87,8 +87,8 @@ public class GameLogic : MonoBehaviour
 	{
 		// Nombre de Lapins à 0 => StartState3	
 		GameObject l = GameObject.FindGameObjectWithTag("Lapins");
-		// The empty check must come first: with no lapins the loop below leaves b true, and an
-		// empty group would count as full.
+		// The empty check must come first: with no lapins the loop below leaves allFull true,
+		// and an empty group would count as full.
 		LapinAI[] lapins = l.transform.GetComponentsInChildren<LapinAI>();
 		if( lapins.Length <= 0 ) {
 			this.startState3();
@@ -96,11 +96,11 @@ public class GameLogic : MonoBehaviour
 		}
 		
 		// Reservoir de Gaz à 100%
-		bool b = true;
+		bool allFull = true;
 		foreach(LapinAI lapin in lapins) {
-			b = b && lapin.gaz >= lapin.gazMax;
+			allFull = allFull && lapin.gaz >= lapin.gazMax;
 		}
-		if( b ) {
+		if( allFull ) {
 			startState4();
 			return;
 		}

@@ -59,8 +59,7 @@ public class GameLogicShmup : MonoBehaviour
 		GameObject go = GameObject.FindGameObjectWithTag("Lapins");
 		FollowLines followlines = go.GetComponent<FollowLines>();
 
-		Vector3 v = followlines.path[0].transform.position;
-		go.transform.position = v;
+		go.transform.position = followlines.path[0].transform.position;
 		
 		// Active le mouvement de la caméra
 		followlines.enabled = true;

@@ -43,8 +43,8 @@ public class HUDControl : MonoBehaviour
 	
 	public void setWarningFlatulence(bool b)
 	{
-		Transform tc = this.transform.Find("Canvas/TextFlatulence");
-		Text text = tc.GetComponent<Text>();
+		Transform tf = this.transform.Find("Canvas/TextFlatulence");
+		Text text = tf.GetComponent<Text>();
 		text.enabled = b;
 	}	
 

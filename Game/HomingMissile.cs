@@ -8,13 +8,13 @@ public partial class HomingMissile: MonoBehaviour {
 	public float _torque;
 	private Rigidbody _rigidbody;
 	
-	public HomingMissile():base(){
+	public HomingMissile(){
 		_velocity = 10;
 		_torque = 5;
 	}
 	
 	public virtual void Start () {
-		_rigidbody = ((Component)transform).GetComponent<Rigidbody>();
+		_rigidbody = transform.GetComponent<Rigidbody>();
 		Fire();
 	}
 	
@@ -26,10 +26,10 @@ public partial class HomingMissile: MonoBehaviour {
 		// Velocity is reset along the current facing every physics step, so the missile never
 		// drifts sideways after turning.
 		_rigidbody.velocity = transform.forward * _velocity;
-		Quaternion _rotation = Quaternion.LookRotation(_target.position - transform.position);
+		Quaternion rotation = Quaternion.LookRotation(_target.position - transform.position);
 		// Turns at most _torque degrees per step; e.g. 5 degrees at a 0.02 s step gives 250
 		// degrees per second.
-		_rigidbody.MoveRotation(Quaternion.RotateTowards(transform.rotation, _rotation, _torque));
+		_rigidbody.MoveRotation(Quaternion.RotateTowards(transform.rotation, rotation, _torque));
 	}
 	
 	public virtual void OnCollisionEnter (Collision collision) {

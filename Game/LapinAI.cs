@@ -157,8 +157,7 @@ public class LapinAI : MonoBehaviour
 		float p = this.gaz *100/(this.gazMax-this.gazMin);
 		p = this.limitValues(p, 0, 100);
 		
-		int blendPct = (int)p;
-		this.setBlendShapes.setBlendShapes(0,blendPct);
+		this.setBlendShapes.setBlendShapes(0,(int)p);
 		
 
 	}
@@ -343,7 +342,7 @@ public class LapinAI : MonoBehaviour
 		// Its event ends with it, which takes its warning off the HUD.
 		this.power = this.powerNormal;
 		
-		GameObject go = (GameObject)Instantiate(this.explosionPrefab, this.explodePt.position, Quaternion.identity);
+		Instantiate(this.explosionPrefab, this.explodePt.position, Quaternion.identity);
 		Debug.Log ("lapin explode");
 		
 		setBlendShapes.setBlendShapes(8,100);
